@@ -37,7 +37,7 @@ public class UserLoggedInLegalHandler : ClinSysEventHandlerComponentBase
         
         foreach (var document in acceptableDocuments)
         {
-            var legalDocument = Mapper.Map<LegalDocument>(document);
+            var legalDocument = Mapper.Map<Models.LegalDocument>(document);
             var result = await PopupService.ShowDialog<LegalStatementDialog, List<int>>(parameters: new Dictionary<string, object?>
             {
                 [nameof(LegalStatementDialog.Content)] = document.Content,

@@ -11,12 +11,13 @@ using Velranex.Core.Views.ViewLogic;
 using Velranex.Legal.Interfaces.Services;
 using Velranex.Legal.Models;
 using Velranex.Legal.Shared;
+using Velranex.Legal.Shared.Document.Messages;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
 
 namespace Velranex.Legal.Views.Components.LegalDocument;
 
-public partial class LegalDocumentFormDialog : ComponentBase
+public partial class LegalDocumentFormDialog
 {
 	[CascadingParameter] public MudDialogInstance MudDialog { get; set; } = null!;
 	[Parameter] public Models.LegalDocument? Document { get; set; }
@@ -153,18 +154,28 @@ public partial class LegalDocumentFormDialog : ComponentBase
 		// Nothing is saved while validation fails, and the dialog stays open.
 		if (dialogForm.IsValid)
 		{
-			if (IsCreating)
-			{
-				await Create();
-			}
-			else if (IsEditing)
-			{
-				await EditDocument();
-			}
+			await SaveCommandAsync();
 		}
 	}
 
-	private async Task Create()
+	/// <summary>
+	/// The save step of <see cref="SaveCommandAsync"/>: create or edit, with their messages.
+	/// </summary>
+	protected override async Task<LegalDocumentModel?> SaveEntityAsync()
+	{
+		if (IsCreating)
+		{
+			return await Create();
+		}
+		else if (IsEditing)
+		{
+			return await EditDocument();
+		}
+
+		return null;
+	}
+
+	private async Task<LegalDocumentModel?> Create()
 	{
 		// Content is only set when creating; editing sends the document without new content. A new
 		// document starts with an empty modification list.
@@ -181,9 +192,11 @@ public partial class LegalDocumentFormDialog : ComponentBase
 		{
 			MudDialog?.Close();
 		}
+
+		return result;
 	}
 
-	private async Task EditDocument()
+	private async Task<LegalDocumentModel?> EditDocument()
 	{
 		// Both the original Document and the edited clone are passed, so the service receives the
 		// state before and after editing.
@@ -197,6 +210,8 @@ public partial class LegalDocumentFormDialog : ComponentBase
 		{
 			MudDialog?.Close();
 		}
+
+		return result ? await legalService.Send(new GetLegalDocumentCommand { EntryId = documentForm.EntryId }) : null;
 	}
 
 	private void ChangedPluginData(Models.LegalDocument document)

@@ -92,7 +92,7 @@ public partial class LegalDocumentList : TableSettingsUiElement<LegalDocumentMod
                     chipBuilder.AddContent(1, ConvertGenericTypeToString(context.DocumentState));
                 };
 
-                contentBuilder.OpenComponent<MudChip>(0);
+                contentBuilder.OpenComponent<MudChip<DocumentStateType>>(0);
                 contentBuilder.AddAttribute(1, "Value", context.DocumentState);
                 // The chip colour follows the document state.
                 contentBuilder.AddAttribute(2, "Color", GetColorForProjectState(context.DocumentState));
@@ -115,6 +115,13 @@ public partial class LegalDocumentList : TableSettingsUiElement<LegalDocumentMod
         builder.AddAttribute(2, "ChildContent", columns);
         builder.CloseComponent();
     };
+
+    /// <summary>
+    /// Colour of the chip of a document state.
+    /// </summary>
+    /// <param name="state">Document state.</param>
+    private static Color GetColorForProjectState(DocumentStateType state) =>
+        state == DocumentStateType.Current ? Color.Success : Color.Default;
 
     /// <summary>
     /// Adds a column of the data grid.

@@ -61,7 +61,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudBlazor.MudDialog>(0);
-            builder.AddAttribute(1, "DisableSidePadding", true);
+            builder.AddAttribute(1, "Gutters", false);
             builder.AddAttribute(2, "TitleContent", (RenderFragment)(title =>
             {
                 title.OpenComponent<ContentHeader>(3);
@@ -203,14 +203,14 @@ namespace Velranex.Legal.Views.Components.LegalStatement
                     // The statement is captured with the index so the handler can tell whether it
                     // is required without looking it up again.
                     stack.AddAttribute(14, "ValueChanged", EventCallback.Factory.Create<bool>(this, (bool value) => CheckedChanged(index, value, statement)));
-                    stack.AddAttribute(15, "LabelPosition", true);
+                    stack.AddAttribute(15, "LabelPosition", LabelPosition.End);
                     // The same color is used for the box in both states and for the label, so a
                     // required statement reads as red or green as a whole.
                     stack.AddAttribute(16, "Color", GetCheckBoxColor(statement, statementCheckboxValues[index]));
                     // In read-only mode the boxes show the given ticks but cannot be changed.
                     stack.AddAttribute(17, "ReadOnly", IsReadOnly);
                     stack.AddAttribute(18, "UncheckedColor", (Color?)GetCheckBoxColor(statement, statementCheckboxValues[index]));
-                    stack.AddAttribute(19, "LabelContent", (RenderFragment)(label =>
+                    stack.AddAttribute(19, "ChildContent", (RenderFragment)(label =>
                     {
                         label.OpenComponent<MudText>(20);
                         label.AddAttribute(21, "Color", GetCheckBoxColor(statement, statementCheckboxValues[index]));
@@ -264,7 +264,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement
             if (IsReadOnly)
             {
                 actions.OpenComponent<MudButton>(0);
-                actions.AddAttribute(1, "DisableElevation", true);
+                actions.AddAttribute(1, "DropShadow", false);
                 actions.AddAttribute(2, "Color", Color.Error);
                 actions.AddAttribute(3, "Variant", Variant.Filled);
                 actions.AddAttribute(4, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
@@ -277,7 +277,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement
             else
             {
                 actions.OpenComponent<MudButton>(7);
-                actions.AddAttribute(8, "DisableElevation", true);
+                actions.AddAttribute(8, "DropShadow", false);
                 actions.AddAttribute(9, "Color", Color.Error);
                 actions.AddAttribute(10, "Variant", Variant.Filled);
                 actions.AddAttribute(11, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
@@ -288,7 +288,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement
                 actions.CloseComponent();
 
                 actions.OpenComponent<MudButton>(14);
-                actions.AddAttribute(15, "DisableElevation", true);
+                actions.AddAttribute(15, "DropShadow", false);
                 actions.AddAttribute(16, "Variant", Variant.Filled);
                 actions.AddAttribute(17, "Color", Color.Info);
                 // The accept button is kept in step with IsAcceptable by OnInitialized and
@@ -315,7 +315,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement
             var options = new DialogOptions
             {
                 Position = DialogPosition.Center,
-                DisableBackdropClick = true,
+                BackdropClick = false,
                 CloseOnEscapeKey = false,
                 MaxWidth = MaxWidth.ExtraExtraLarge
             };

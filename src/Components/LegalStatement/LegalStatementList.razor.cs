@@ -112,14 +112,14 @@ public partial class LegalStatementList : TableSettingsUiElement<LegalStatementM
         // This block spans eight sequence numbers, from the given start to start plus seven;
         // callers must leave that range free.
         builder.OpenComponent<MudCheckBox<T>>(sequence);
-        builder.AddAttribute(sequence + 1, "Checked", value);
-        builder.AddAttribute(sequence + 2, "CheckedChanged", valueChanged);
+        builder.AddAttribute(sequence + 1, "Value", value);
+        builder.AddAttribute(sequence + 2, "ValueChanged", valueChanged);
         builder.AddAttribute(sequence + 3, "Dense", true);
         builder.AddAttribute(sequence + 4, "Color", Color.Success);
         builder.AddAttribute(sequence + 5, "Disabled", true);
         // A null unchecked colour leaves the unchecked box in the library's default colour instead
         // of a fixed one.
-        builder.AddAttribute(sequence + 6, "UnCheckedColor", default(Color?));
+        builder.AddAttribute(sequence + 6, "UncheckedColor", default(Color?));
         // An empty child fragment is passed so the check box renders without a label.
         builder.AddAttribute(sequence + 7, "ChildContent", EmptyContent);
         builder.CloseComponent();

@@ -23,7 +23,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement;
 /// Class for monitoring a legal statement dialog.
 /// </summary>
 [Authorize(Policy = AuthorizeLegalPolicyConstants.LEGAL_STATEMENT_UI_LIST_POLICY)]
-public sealed partial class LegalStatementDialog
+public sealed partial class LegalStatementFormDialog
                            : StepDialogUiElement<LegalUiSettingsModel
                                                 , LegalLanguageModel
                                                 , LegalStatementModel

@@ -1,0 +1,7 @@
+namespace Velranex.Legal.Interfaces.Enums;
+
+public enum DocumentStateType
+{
+    Current,
+    Archived
+}

@@ -1,0 +1,14 @@
+namespace Velranex.Legal.Shared;
+
+public enum LegalDocumentType
+{
+    TermsOfUse,
+    PrivacyPolicy,
+    Consent
+}
+
+public enum LegalDocumentScope
+{
+    Application,
+    Organization
+}
