@@ -37,7 +37,12 @@ public abstract class TableSettingsUiElement<TModel, TTableSettings, TUiSettings
 
     protected List<TModel> Items { get; private set; } = new();
 
-    protected TModel? SelectedItem => TableSettings.SelectedRows.OfType<TModel>().FirstOrDefault();
+    /// <summary>
+    /// The grid's selection; TableSettings.SelectedRows holds the same rows.
+    /// </summary>
+    protected HashSet<TModel> SelectedItems { get; private set; } = new();
+
+    protected TModel? SelectedItem => SelectedItems.FirstOrDefault();
 
     /// <summary>
     /// The list query of the current search.
@@ -49,10 +54,14 @@ public abstract class TableSettingsUiElement<TModel, TTableSettings, TUiSettings
     protected async Task LoadAsync()
     {
         Items = (await ((IMessageHandler<TListQuery, TListResult>)service).Send(CreateListQuery())).Items;
-        TableSettings.SelectedRows.Clear();
+        SelectedRowsChanged(new());
     }
 
-    protected void SelectedRowsChanged(HashSet<TModel> rows) => TableSettings.SelectedRows = rows.Cast<object>().ToHashSet();
+    protected void SelectedRowsChanged(HashSet<TModel> rows)
+    {
+        SelectedItems = rows;
+        TableSettings.SelectedRows = rows.Cast<object>().ToHashSet();
+    }
 
     /// <summary>
     /// Opens the dialog and reloads the list after Ok.
@@ -88,7 +97,7 @@ public abstract class TableSettingsUiElement<TModel, TTableSettings, TUiSettings
         {
             await ((IMessageHandler<TDeleteCommand, bool>)service).Send(new TDeleteCommand
             {
-                EntryIds = TableSettings.SelectedRows.OfType<TModel>().Select(x => x.EntryId).ToList()
+                EntryIds = SelectedItems.Select(x => x.EntryId).ToList()
             });
             await LoadAsync();
         }
