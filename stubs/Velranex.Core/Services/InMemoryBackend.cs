@@ -82,7 +82,7 @@ public class InMemoryBackend
                 .Where(p => JsonSerializer.Serialize(p.GetValue(original)) != JsonSerializer.Serialize(p.GetValue(modified)));
             foreach (var property in found ? changed : [])
             {
-                property.SetValue(stored, ObjectHelper.Clone(property.GetValue(modified)));
+                property.SetValue(stored, JsonSerializer.Deserialize(JsonSerializer.Serialize(property.GetValue(modified), property.PropertyType), property.PropertyType));
             }
         }
 
