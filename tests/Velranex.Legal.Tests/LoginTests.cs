@@ -21,6 +21,19 @@ public class LoginTests
     private static async Task<bool> IsSignedIn(BunitContext ctx) =>
         (await ctx.Services.GetRequiredService<AuthenticationStateProvider>().GetAuthenticationStateAsync()).User.Identity?.IsAuthenticated == true;
 
+    /// <summary>
+    /// Opens the acceptance dialog on the statements First (required), Optional and Second (required).
+    /// </summary>
+    private static Task<(PopupDialogResult popupResult, List<int>? output)> ShowFirstOptionalSecond(BunitContext ctx, IRenderedComponent<MudDialogProvider> dialogs, List<int>? accepted) =>
+        dialogs.InvokeAsync(() => ctx.Services.GetRequiredService<PopupService>().ShowDialog<LegalStatementDialog, List<int>>(new()
+        {
+            [nameof(LegalStatementDialog.Content)] = new LegalContent { Version = 1, AcceptableStatements = [Statement("First", true), Statement("Optional", false), Statement("Second", true)] },
+            [nameof(LegalStatementDialog.Title)] = new Velranex.Core.Shared.General.LocalizedString { ["en"] = "Terms" },
+            [nameof(LegalStatementDialog.Description)] = new Velranex.Core.Shared.General.LocalizedString(),
+            [nameof(LegalStatementDialog.CreatedAt)] = DateTime.Now,
+            [nameof(LegalStatementDialog.AcceptedStatementIndexes)] = accepted
+        }));
+
     [Fact]
     public async Task AcceptingAtLogInRecordsTheTickedStatements()
     {
@@ -65,15 +78,7 @@ public class LoginTests
     {
         await using var ctx = Create();
         var dialogs = ctx.RenderDialogProvider();
-        var content = new LegalContent { Version = 1, AcceptableStatements = [Statement("First", true), Statement("Optional", false), Statement("Second", true)] };
-        var popups = ctx.Services.GetRequiredService<PopupService>();
-        var result = dialogs.InvokeAsync(() => popups.ShowDialog<LegalStatementDialog, List<int>>(new()
-        {
-            [nameof(LegalStatementDialog.Content)] = content,
-            [nameof(LegalStatementDialog.Title)] = new Velranex.Core.Shared.General.LocalizedString { ["en"] = "Terms" },
-            [nameof(LegalStatementDialog.Description)] = new Velranex.Core.Shared.General.LocalizedString(),
-            [nameof(LegalStatementDialog.CreatedAt)] = DateTime.Now
-        }));
+        var result = ShowFirstOptionalSecond(ctx, dialogs, null);
         dialogs.WaitForAssertion(() => dialogs.Button("Accept"));
 
         CheckBox(dialogs, "Second").Find("input").Change(true);
@@ -89,6 +94,20 @@ public class LoginTests
         var (popupResult, output) = await result;
         Assert.Equal(PopupDialogResult.Ok, popupResult);
         Assert.Equal([1, 0, 2], output);
+    }
+
+    [Fact]
+    public async Task GivenTicksOfEveryRequiredStatementEnableAcceptAndAreReturned()
+    {
+        await using var ctx = Create();
+        var dialogs = ctx.RenderDialogProvider();
+        var result = ShowFirstOptionalSecond(ctx, dialogs, [2, 0]);
+        dialogs.WaitForAssertion(() => dialogs.Button("Accept"));
+
+        Assert.False(dialogs.Button("Accept").HasAttribute("disabled"));
+        await dialogs.Button("Accept").ClickAsync(new());
+
+        Assert.Equal([2, 0], (await result).output);
     }
 
     [Fact]

@@ -42,12 +42,12 @@ namespace Velranex.Legal.Views.Components.LegalStatement
         public bool IsReadOnly { get; set; }
 
         /// <summary>
-        /// Indexes the user has ticked in this session, in tick order. This list is returned on
+        /// Ticked indexes, the given ones first and then in tick order. This list is returned on
         /// accept.
         /// </summary>
         private List<int> acceptedIndexes = new();
         /// <summary>
-        /// Required statements the user has ticked in this session. Its count drives IsAcceptable.
+        /// Required statements that are ticked. Its count drives IsAcceptable.
         /// </summary>
         private List<AcceptableStatement> requiredAcceptableStatements = new();
         private bool[] statementCheckboxValues;
@@ -342,7 +342,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement
             {
                 for (var i = 0; i < AcceptedStatementIndexes.Count; i++)
                 {
-                    statementCheckboxValues[AcceptedStatementIndexes[i]] = true;
+                    CheckedChanged(AcceptedStatementIndexes[i], true, Content.AcceptableStatements[AcceptedStatementIndexes[i]]);
                 }
             }
 
