@@ -32,42 +32,48 @@ public class UserLoggedInLegalHandler : ClinSysEventHandlerComponentBase
     public override async Task<bool> HandleEvent()
     {
         var popup = await PopupService.ShowProgressBar();
-        var acceptableDocuments = await LegalService.GetOwnAcceptableDocuments();
         var returnValue = true;
-        
-        foreach (var document in acceptableDocuments)
+        try
         {
-            var legalDocument = Mapper.Map<Models.LegalDocument>(document);
-            var result = await PopupService.ShowDialog<LegalStatementDialog, List<int>>(parameters: new Dictionary<string, object?>
+            var acceptableDocuments = await LegalService.GetOwnAcceptableDocuments();
+        
+            foreach (var document in acceptableDocuments)
             {
-                [nameof(LegalStatementDialog.Content)] = document.Content,
-                [nameof(LegalStatementDialog.Title)] = document.Title,
-                [nameof(LegalStatementDialog.Description)] = document.Description,
-                [nameof(LegalStatementDialog.CreatedAt)] = legalDocument.CreatedAt,
-                [nameof(LegalStatementDialog.IsReadOnly)] = false
-            });
-            
-            // Only an Ok with at least one returned id counts as acceptance; a cancel, a null
-            // output or an empty list all count as refusal.
-            if(result.popupResult == PopupDialogResult.Ok && result.output is { Count: > 0 })
-                returnValue = await LegalService.AcceptStatement(legalDocument, result.output) && returnValue;
-            else
-            {
-                await PopupService.ShowMessageDialog(new PopupSettings
+                var legalDocument = Mapper.Map<Models.LegalDocument>(document);
+                var result = await PopupService.ShowDialog<LegalStatementDialog, List<int>>(parameters: new Dictionary<string, object?>
                 {
-                    Title = LocalizationService.GetString<CoreLanguageModel>(x => x.Popups.Warning),
-                    Message = LocalizationService.GetString<LegalLanguageModel>(x => x.Pages.Legal.CancelAcceptableLegalMessage),
-                    ConfirmButtonText = LocalizationService.GetString<CoreLanguageModel>(x => x.General.Ok),
+                    [nameof(LegalStatementDialog.Content)] = document.Content,
+                    [nameof(LegalStatementDialog.Title)] = document.Title,
+                    [nameof(LegalStatementDialog.Description)] = document.Description,
+                    [nameof(LegalStatementDialog.CreatedAt)] = legalDocument.CreatedAt,
+                    [nameof(LegalStatementDialog.IsReadOnly)] = false
                 });
-                // A refusal fails the whole handler, but the loop keeps going, so every remaining
-                // statement is still shown before the result is returned.
-                returnValue = false; //ak nechce prijat, skonci v aplikacii
+            
+                // Only an Ok with at least one returned id counts as acceptance; a cancel, a null
+                // output or an empty list all count as refusal.
+                if(result.popupResult == PopupDialogResult.Ok && result.output is { Count: > 0 })
+                    returnValue = await LegalService.AcceptStatement(legalDocument, result.output) && returnValue;
+                else
+                {
+                    await PopupService.ShowMessageDialog(new PopupSettings
+                    {
+                        Title = LocalizationService.GetString<CoreLanguageModel>(x => x.Popups.Warning),
+                        Message = LocalizationService.GetString<LegalLanguageModel>(x => x.Pages.Legal.CancelAcceptableLegalMessage),
+                        ConfirmButtonText = LocalizationService.GetString<CoreLanguageModel>(x => x.General.Ok),
+                    });
+                    // A refusal fails the whole handler, but the loop keeps going, so every remaining
+                    // statement is still shown before the result is returned.
+                    returnValue = false; //ak nechce prijat, skonci v aplikacii
+                }
             }
         }
+        finally
+        {
+            // The progress bar opened before the loop is closed here, after every dialog, also
+            // when one of them throws.
+            await PopupService.HideProgressBar(popup);
+        }
 
-        // The progress bar opened before the loop is closed only here, after every dialog; an
-        // exception thrown earlier leaves it open.
-        await PopupService.HideProgressBar(popup);
         return returnValue;
     }
 }
