@@ -119,6 +119,7 @@ public partial class LegalDocumentFormDialog
 		// into one entry, for example en-US and en-GB both become "en".
 		documentForm.SupportedLanguages = langs
 			.Select(x => x.CultureInfo.TwoLetterISOLanguageName)
+			.Distinct()
 			.ToList();
 	}
 
