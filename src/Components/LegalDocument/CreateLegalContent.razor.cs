@@ -83,7 +83,7 @@ public partial class CreateLegalContent
         }
     }
 
-    private void ChangedDateValue(DateTimeOffset? field, DateTime? input)
+    private void ChangedDateValue(ref DateTimeOffset? field, DateTime? input)
     {
         field = InputConverters.DateTimeOffsetToDateTimeConverter.Get(input);
     }
