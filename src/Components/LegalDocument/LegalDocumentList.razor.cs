@@ -88,7 +88,7 @@ public partial class LegalDocumentList : TableSettingsUiElement<LegalDocumentMod
                 {
                     // The empty span is a small round dot whose colour comes from the chip's
                     // colour.
-                    chipBuilder.AddMarkupContent(0, "<span style=\"height: 10px; width: 10px; border-radius: 100%; display: inline-block;\"></span> ");
+                    chipBuilder.AddMarkupContent(0, "<span style=\"height: 10px; width: 10px; border-radius: 100%; display: inline-block; background-color: currentColor;\"></span> ");
                     chipBuilder.AddContent(1, ConvertGenericTypeToString(context.DocumentState));
                 };
 
