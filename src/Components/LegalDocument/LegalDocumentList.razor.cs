@@ -95,7 +95,7 @@ public partial class LegalDocumentList : TableSettingsUiElement<LegalDocumentMod
                 contentBuilder.OpenComponent<MudChip<DocumentStateType>>(0);
                 contentBuilder.AddAttribute(1, "Value", context.DocumentState);
                 // The chip colour follows the document state.
-                contentBuilder.AddAttribute(2, "Color", GetColorForProjectState(context.DocumentState));
+                contentBuilder.AddAttribute(2, "Color", GetColorForDocumentState(context.DocumentState));
                 contentBuilder.AddAttribute(3, "Variant", Variant.Outlined);
                 contentBuilder.AddAttribute(4, "ChildContent", chipContent);
                 contentBuilder.CloseComponent();
@@ -120,7 +120,7 @@ public partial class LegalDocumentList : TableSettingsUiElement<LegalDocumentMod
     /// Colour of the chip of a document state.
     /// </summary>
     /// <param name="state">Document state.</param>
-    private static Color GetColorForProjectState(DocumentStateType state) =>
+    private static Color GetColorForDocumentState(DocumentStateType state) =>
         state == DocumentStateType.Current ? Color.Success : Color.Default;
 
     /// <summary>
