@@ -1,5 +1,4 @@
 using Velranex.Core.Interfaces.Services;
-using Velranex.Core.Models.General;
 using Velranex.Core.Shared.Helpers;
 using Velranex.Core.Views.Helpers.Converters;
 using Velranex.Core.Views.ViewLogic;
@@ -70,13 +69,13 @@ public partial class CreateLegalContent
             newVersion.DocumentId = DocumentId;
             // The callback gets the backend result and hands it to the default create-success
             // message handler.
-            BackendResultDelegate? callback = (BackendResult response) =>
-            {
-                return DefaultErrorProvider.ShowDefaultCreateSuccessMessage(response, popupService);
-            };
-            var r = await legalService.CreateNewContentVersion(newVersion, callback);
+            var result = await legalService.CreateNewContentVersion(newVersion,
+                response =>
+                {
+                    return DefaultErrorProvider.ShowDefaultCreateSuccessMessage(response, popupService);
+                });
             // A null result keeps the dialog open with the entered data, so the user can retry.
-            if (r is not null)
+            if (result is not null)
             {
                 MudDialog?.Close();
             }

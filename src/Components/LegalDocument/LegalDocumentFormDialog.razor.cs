@@ -58,13 +58,12 @@ public sealed partial class LegalDocumentFormDialog
 
         if (saveResult == true)
         {
-            // A missing machine-translate flag counts as false.
-            var templateSlider = InternalParameters.Entity.MachineTranslate ?? false;
             var messageToSend = new TranslateLegalMessageCommand
             {
                     OriginalDocumentName = InternalParameters.Entity.Name,
                     OriginalDocumentContent = InternalParameters.Entity.Content,
-                    OriginalDocumentMachineTranslate = templateSlider,
+                    // A missing machine-translate flag counts as false.
+                    OriginalDocumentMachineTranslate = InternalParameters.Entity.MachineTranslate ?? false,
                     OriginalDocumentLanguageId = InternalParameters.Entity.LanguageId
             };
 

@@ -77,7 +77,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement
         {
             content.OpenComponent<MudStack>(0);
             content.AddAttribute(1, "Class", "ma-2");
-            content.AddAttribute(2, "Justify", (Justify?)Justify.Center);
+            content.AddAttribute(2, "Justify", Justify.Center);
             content.AddAttribute(3, "Spacing", 2);
             content.AddAttribute(4, "Row", true);
             content.AddAttribute(5, "ChildContent", (RenderFragment)(stack =>
@@ -97,7 +97,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement
             content.AddAttribute(12, "Class", "ma-2");
             content.AddAttribute(13, "Spacing", 2);
             content.AddAttribute(14, "Row", true);
-            content.AddAttribute(15, "Justify", (Justify?)Justify.Center);
+            content.AddAttribute(15, "Justify", Justify.Center);
             content.AddAttribute(16, "ChildContent", (RenderFragment)(stack =>
             {
                 stack.OpenComponent<MudText>(17);
@@ -209,7 +209,7 @@ namespace Velranex.Legal.Views.Components.LegalStatement
                     stack.AddAttribute(16, "Color", GetCheckBoxColor(statement, statementCheckboxValues[index]));
                     // In read-only mode the boxes show the given ticks but cannot be changed.
                     stack.AddAttribute(17, "ReadOnly", IsReadOnly);
-                    stack.AddAttribute(18, "UncheckedColor", (Color?)GetCheckBoxColor(statement, statementCheckboxValues[index]));
+                    stack.AddAttribute(18, "UncheckedColor", GetCheckBoxColor(statement, statementCheckboxValues[index]));
                     stack.AddAttribute(19, "ChildContent", (RenderFragment)(label =>
                     {
                         label.OpenComponent<MudText>(20);

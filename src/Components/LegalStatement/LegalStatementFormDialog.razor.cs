@@ -61,7 +61,7 @@ public sealed partial class LegalStatementFormDialog
         InternalParameters.Entity.Obligatory = (bool) changed;
 
         // An obligatory statement has no default state, so the default flag is cleared to null.
-        if ((bool) changed == true)
+        if (changed == true)
         {
             InternalParameters.Entity.IsDefault = null;
         }
